@@ -1,0 +1,145 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DreamlandButtons : MonoBehaviour
+{
+    public Text namet, namet2, name2, playText;
+
+    public GameObject backButton;
+    public GameObject buy, play, share, collect, continueIcon;
+
+    public static Dreamland dreamland;
+
+    private bool shared;
+
+    private void OnEnable()
+    {
+        shared = false;
+    }
+
+    private void Update()
+    {
+        // The pet name labels show only while Unlock holds a shown pet (index 0 or above).
+        bool lib = Unlock.instance != null && Unlock.instance.shownPet >= 0;
+        if (namet.gameObject.activeSelf != lib)
+        {
+            namet.gameObject.SetActive(lib);
+            namet2.gameObject.SetActive(lib);
+            name2.gameObject.SetActive(lib);
+            if (lib)
+            {
+                namet.text = Localization.GetText(4);
+                namet2.text = Store.GetPetName(Unlock.instance.shownPet);
+                name2.text = Localization.GetText(Unlock.instance.sequence.newpet ? 27 : 28);
+            }
+        }
+
+        bool play_ = Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.collected;
+        // When the last item of the sequence shows Play, the play label and back button appear;
+        // otherwise the continue icon appears.
+        bool play_icon = play_ && Unlock.instance.sequence.last;
+
+        if (play.activeSelf != play_)
+        {
+            play.SetActive(play_);
+            playText.gameObject.SetActive(play_icon);
+            continueIcon.gameObject.SetActive(!play_icon);
+        }
+
+        if (backButton.activeSelf != play_icon)
+        {
+            backButton.SetActive(play_icon);
+        }
+
+        // Control.instance.coins and Unlock.instance.sequence are read before the Unlock.instance
+        // null test, so this line needs an instance present.
+        bool share_ = (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked))
+            && Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.sequence.newpet && Unlock.instance.collected;
+
+        if (share.activeSelf != share_)
+        {
+            share.SetActive(share_);
+        }
+
+        if (Unlock.instance != null && Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked))
+        {
+            // Buy appears only after collecting, with at least 100 coins, and only when Share is
+            // hidden, so the two never show together.
+            bool buy_ = play_ && Control.instance.coins.content >= 100 && !share_ && Unlock.instance.collected;
+
+            if (buy.activeSelf != buy_)
+            {
+                buy.SetActive(buy_);
+
+                if (buy_)
+                {
+                    // The shown buy button becomes Interface's vibr target.
+                    Interface.instance.vibr = buy.transform;
+                }
+            }
+        }
+        else if (buy.activeSelf)
+        {
+            buy.SetActive(false);
+        }
+
+        bool collect_ = Unlock.instance != null && !Unlock.instance.collected;
+
+        if (collect.activeSelf != collect_)
+        {
+            collect.SetActive(collect_);
+        }
+
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (Interface.instance.BackButton())
+            {
+                // Escape acts as Back only while Play is visible.
+                if (play.activeSelf)
+                {
+                    Back();
+                }
+            }
+        }
+    }
+
+    public void Share()
+    {
+        WoloAudio.WEvent("button_positive", 0, 1, 1);
+
+        HShare.selected = Unlock.instance.shownPet;
+        Interface.instance.Share(Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked) ? Interface.ShareLocation.create : Interface.ShareLocation.quest, Unlock.instance.sequence.newpet);
+        shared = true;
+    }
+
+    public void Buy()
+    {
+        WoloAudio.WEvent("button_positive", 0, 1, 1);
+
+        // Unlock is destroyed before Dreamland is prepared, and the dreamland prefab is loaded
+        // only once, then reused.
+        Destroy(Unlock.instance.gameObject);
+
+        if (Interface.instance.dreamland == null)
+        {
+            Interface.instance.dreamland = Instantiate(Resources.Load("dreamland") as GameObject).GetComponent<Dreamland>();
+            dreamland = Interface.instance.dreamland;
+        }
+
+        dreamland.Prepare();
+    }
+
+    public void Play()
+    {
+        shared = false;
+        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        Unlock.instance.Continue(true);
+    }
+
+    public void Back()
+    {
+        shared = false;
+        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        Unlock.instance.Continue(false);
+    }
+}
