@@ -93,7 +93,7 @@ public class Credits : MonoBehaviour
     public const string platonicWeb = "http://www.game.example";
     public void Web()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("platonicWeb", platonicWeb));
     }
 
@@ -101,57 +101,57 @@ public class Credits : MonoBehaviour
 
     public void NormalTwitter()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         StartCoroutine(OpenTwitterPage());
     }
     public void TwitterNova()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("twWebMember1", "https://twitter.com/example_member1"));
     }
     public void TwitterRugnor()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("twWebMember2", "https://twitter.com/example_member2"));
     }
     public void NormalFacebook()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         StartCoroutine(OpenFacebookPage());
     }
     public void LinkCarolina()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("instWebMember3", "https://www.instagram.com/example_member3/"));
     }
     public void LinkNatalia()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("artStationWebMember4", "https://www.instagram.com/example_member4/"));
     }
     public void LinkEloy()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL(ServerConfigs.GetString("twWebMember5", "https://twitter.com/example_member5"));
     }
     public void LinkGuille()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL("https://twitter.com/example_member6");
     }
     public void LinkJose()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL("https://twitter.com/example_member7");
     }
     public void LinkAlex()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL("https://twitter.com/example_member8");
     }
     public void LinkJesus()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Application.OpenURL("https://twitter.com/example_member9");
     }
 

@@ -53,7 +53,7 @@ public class DreamlandButtons : MonoBehaviour
 
         // Control.instance.coins and Unlock.instance.sequence are read before the Unlock.instance
         // null test, so this line needs an instance present.
-        bool share_ = (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked))
+        bool share_ = (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
             && Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.sequence.newpet && Unlock.instance.collected;
 
         if (share.activeSelf != share_)
@@ -61,7 +61,7 @@ public class DreamlandButtons : MonoBehaviour
             share.SetActive(share_);
         }
 
-        if (Unlock.instance != null && Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked))
+        if (Unlock.instance != null && Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
         {
             // Buy appears only after collecting, with at least 100 coins, and only when Share is
             // hidden, so the two never show together.
@@ -105,16 +105,16 @@ public class DreamlandButtons : MonoBehaviour
 
     public void Share()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
 
         HShare.selected = Unlock.instance.shownPet;
-        Interface.instance.Share(Unlock.instance.sequence.origin.Equals(Unlock.Origin.Unlocked) ? Interface.ShareLocation.create : Interface.ShareLocation.quest, Unlock.instance.sequence.newpet);
+        Interface.instance.Share(Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked) ? Interface.ShareLocation.DreamLand : Interface.ShareLocation.Unlock, Unlock.instance.sequence.newpet);
         shared = true;
     }
 
     public void Buy()
     {
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
 
         // Unlock is destroyed before Dreamland is prepared, and the dreamland prefab is loaded
         // only once, then reused.
@@ -132,14 +132,14 @@ public class DreamlandButtons : MonoBehaviour
     public void Play()
     {
         shared = false;
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Unlock.instance.Continue(true);
     }
 
     public void Back()
     {
         shared = false;
-        WoloAudio.WEvent("button_positive", 0, 1, 1);
+        MelvovexAudio.WEvent("button_positive", 0, 1, 1);
         Unlock.instance.Continue(false);
     }
 }

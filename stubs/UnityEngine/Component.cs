@@ -1,0 +1,69 @@
+// Stands in for Unity's Component: something attached to a GameObject.
+using System;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        // A plain field: game code still holding a destroyed component can read it.
+        internal GameObject owner;
+
+        public GameObject gameObject
+        {
+            get { return owner; }
+            internal set { owner = value; }
+        }
+
+        public Transform transform
+        {
+            get { return owner.transform; }
+        }
+
+        public override string name
+        {
+            get { return owner == null ? null : owner.name; }
+            set { owner.name = value; }
+        }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        public bool CompareTag(string t)
+        {
+            return owner.tag == t;
+        }
+
+        public T GetComponent<T>()
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return owner.GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return owner.GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return owner.GetComponentsInChildren<T>(includeInactive);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stands in for Unity's TextAsset: the text of a file under Resources/.
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly string m_Text;
+
+        public TextAsset(string text)
+        {
+            m_Text = text;
+        }
+
+        public string text { get { return m_Text; } }
+    }
+}
