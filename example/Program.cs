@@ -14,13 +14,22 @@ public static class Program
 
     public static void Main()
     {
-        Scene.Build();
-        Frame();
+        Start();
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
             Run(line);
         }
+    }
+
+    /// <summary>
+    /// Builds the scene and runs the first frame, where Control's Start boots the game.
+    /// </summary>
+    public static void Start()
+    {
+        Application.quitRequested = false;
+        Scene.Build();
+        Frame();
     }
 
     /// <summary>
@@ -33,6 +42,18 @@ public static class Program
         {
             return;
         }
+        try
+        {
+            Command(w);
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+        {
+            Console.WriteLine("? " + line.Trim());
+        }
+    }
+
+    static void Command(string[] w)
+    {
         switch (w[0])
         {
             case "tap":
@@ -81,6 +102,10 @@ public static class Program
     static bool Tap(string target, string arg)
     {
         int dot = target.LastIndexOf('.');
+        if (dot < 0)
+        {
+            throw new FormatException();
+        }
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         Component c = null;
         foreach (Type type in typeof(Interface).Assembly.GetTypes())

@@ -75,7 +75,7 @@ public static class Scene
         });
         GameObject store = Prefab("store", g =>
         {
-            Add<Store>(Child(Canvas(g).gameObject, "store"));
+            Add<Store>(Child(Canvas(g), "store"));
             Add<Loading>(Child(g, "loading"));
         });
         GameObject rate = Prefab("rate", g => Add<Rate>(Canvas(g)));
@@ -107,7 +107,7 @@ public static class Scene
         camera.tag = "MainCamera";
         Add<Camera>(camera, c => c.orthographicSize = 7.302968f);
 
-        Scenario scenario = Add<Scenario>(Root("Scenario"), s => s.background = s.normalBackground = MakeBackground(Child(s.gameObject, "background")));
+        Add<Scenario>(Root("Scenario"), s => s.background = s.normalBackground = MakeBackground(Child(s.gameObject, "background")));
         HShare hshare = Add<HShare>(Root("HShare"));
         FlashFX flash = Add<FlashFX>(Root("FlashFX"), f =>
         {
@@ -122,7 +122,7 @@ public static class Scene
         });
         Add<Purchases>(Root("Purchases"));
 
-        GameObject ui = Canvas(Root("Interface")).gameObject;
+        GameObject ui = Canvas(Root("Interface"));
         ui.GetComponent<RectTransform>().sizeDelta = new Vector2(1080f, 1920f);
         Interface face = Add<Interface>(ui, i =>
         {

@@ -36,8 +36,8 @@ public class Control : MonoBehaviour
     {
         // Prefs read PlayerPrefs on demand; the room catalogue and its prefs are built here.
         GotchiStats.Initialize();
-        Localization.Initialize();
         Options.Initialize();
+        Localization.Initialize();
         ServerConfigs.TryConnect();
         // The first launch asks for consent once the server says whether the prompt is needed.
         if (!Legal.Initialize())
@@ -79,10 +79,17 @@ public class Control : MonoBehaviour
 
     void Update()
     {
-        // Escape on the bare game screen asks whether to leave.
-        if (Input.GetKeyDown(KeyCode.Escape) && !blocked && !Interface.instance.pauseScreen.activeSelf && Interface.instance.BackButton())
+        // Escape closes the pause screen; on the bare game screen it asks whether to leave.
+        if (Input.GetKeyDown(KeyCode.Escape) && !blocked && Interface.instance.BackButton())
         {
-            Interface.instance.sureExit.SetActive(true);
+            if (Interface.instance.pauseScreen.activeSelf)
+            {
+                Interface.instance.pauseScreen.SetActive(false);
+            }
+            else
+            {
+                Interface.instance.sureExit.SetActive(true);
+            }
         }
 
         // The clock stops while the pause screen is up.
