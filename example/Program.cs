@@ -94,7 +94,6 @@ public static class Program
     static void Frame()
     {
         EngineLoop.Frame(frameTime);
-        Input.EndFrame();
     }
 
     // A button press: the method of the first active component of the type, with the argument

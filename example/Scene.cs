@@ -210,7 +210,7 @@ public static class Scene
         return g;
     }
 
-    // A prefab asset built by _build on its root.
+    // A prefab asset: build fills its root (nothing in it wakes).
     static GameObject Prefab(string name, Action<GameObject> build)
     {
         EngineLoop.BeginPrefab();
@@ -255,7 +255,7 @@ public static class Scene
     }
 
     /// <summary>
-    /// Adds a component, lets _set wire what must point at shared objects or hold values, then
+    /// Adds a component, lets set wire what must point at shared objects or hold values, then
     /// fills every inspector field still unset with a blank.
     /// </summary>
     public static T Add<T>(GameObject g, Action<T> set = null) where T : Component

@@ -20,7 +20,7 @@ namespace UnityEngine
         // Exceptions thrown by game code during lifecycle calls and coroutines (also printed, as Unity logs them).
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        // Runs one frame: Time advances, pending Starts, Update, coroutines, LateUpdate, then deferred destroys.
+        // Runs one frame: Time advances, pending Starts, Update, coroutines, LateUpdate, deferred destroys, then the one-frame input is cleared.
         public static void Frame(float deltaTime = 1f / 30f)
         {
             Time.frameCount++;
@@ -52,6 +52,7 @@ namespace UnityEngine
                     Send(mb, "LateUpdate");
 
             RunDestroys();
+            Input.EndFrame();
         }
 
         // Marks a tree built by the host as an asset: no lifecycle, not found, not updated; Instantiate copies it.
