@@ -1655,6 +1655,7 @@ public class Interface : MonoBehaviour
         Scenario.instance.gameObject.SetActive(true);
         if (_setupNew)
         {
+            gameEnded = false;
             DoMain();
             Control.instance.NewGame();
         }

@@ -9,8 +9,10 @@ public class InterfaceShop : MonoBehaviour
 
     public enum EntryPoint { Happygotchi, Chest, Miimo, Game }
 
-    // Kept after the shop closes, so a chest opened from the shop can bring it back.
+    // Kept after the shop closes, so a chest opened from the shop can bring it back; a shop opened
+    // from the chest screen goes back to that screen and leaves it as it was.
     public static EntryPoint lastEntry;
+    private EntryPoint entry;
 
     public GameObject stars;
     public GameObject chests;
@@ -32,7 +34,11 @@ public class InterfaceShop : MonoBehaviour
 
     public void EnteredFrom(EntryPoint _entry)
     {
-        lastEntry = _entry;
+        entry = _entry;
+        if (_entry != EntryPoint.Chest)
+        {
+            lastEntry = _entry;
+        }
     }
 
     /// <summary>
@@ -56,7 +62,7 @@ public class InterfaceShop : MonoBehaviour
             stars.SetActive(true);
             return;
         }
-        switch (lastEntry)
+        switch (entry)
         {
             case EntryPoint.Happygotchi:
                 Interface.instance.RoomFromShop();
