@@ -4,7 +4,7 @@ public class PrefInt : Pref
 {
     int defaultValue;
 
-    // Read from PlayerPrefs each time, so a fresh prefs file or DeleteAll is seen at once.
+    // Read from PlayerPrefs each time, so a fresh prefs file is seen at once.
     public int content
     {
         get { return PlayerPrefs.GetInt (key, defaultValue); }

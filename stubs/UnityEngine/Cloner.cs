@@ -54,7 +54,6 @@ namespace UnityEngine
                 {
                     Component copy = (Component)map[c];
                     CopyFields(c, copy, map);
-                    copy.NewInstanceId();
                     copy.destroyed = false;
                     if (copy is MonoBehaviour mb) mb.awoken = mb.onEnableCalled = mb.started = false;
                 }

@@ -9,15 +9,5 @@ namespace UnityEngine
         {
             Console.Out.WriteLine(message);
         }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("[warning] " + message);
-        }
-
-        public static void LogError(object message)
-        {
-            Console.Error.WriteLine("[error] " + message);
-        }
     }
 }

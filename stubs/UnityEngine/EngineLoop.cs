@@ -97,22 +97,6 @@ namespace UnityEngine
             Time.frameCount = 0;
         }
 
-        // Sends a message (e.g. "OnApplicationFocus", false) to every live, active and enabled MonoBehaviour that has it.
-        public static void SendToAll(string message, params object[] args)
-        {
-            foreach (MonoBehaviour mb in Behaviours())
-            {
-                if (mb.destroyed || !mb.isActiveAndEnabled) continue;
-                for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (m == null) continue;
-                    Call(mb, m, m.GetParameters().Length == 0 ? null : args, message);
-                    break;
-                }
-            }
-        }
-
         // Live objects of a type (on active GameObjects), in creation order.
         internal static IEnumerable<Object> LiveObjects(Type type)
         {
@@ -309,17 +293,6 @@ namespace UnityEngine
                 return;
             }
             c.done = true;
-        }
-
-        internal static void StopCoroutine(Coroutine c)
-        {
-            if (c != null) c.done = true;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
-        {
-            foreach (Coroutine c in coroutines)
-                if (c.owner == (object)mb && c.routine == routine) c.done = true;
         }
 
         internal static void StopCoroutines(MonoBehaviour mb)

@@ -1,5 +1,5 @@
 // Stands in for Unity's Input. The host feeds it between frames: PressKey(key) makes the key down
-// (GetKeyDown and GetKey) for the next frame only; SetTouches(...) gives the touches of the next
+// (GetKeyDown) for the next frame only; SetTouches(...) gives the touches of the next
 // frame only. EngineLoop calls EndFrame() after each frame to clear both.
 using System.Collections.Generic;
 
@@ -11,11 +11,6 @@ namespace UnityEngine
         static Touch[] currentTouches = new Touch[0];
 
         public static bool GetKeyDown(KeyCode key)
-        {
-            return keysDown.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
         {
             return keysDown.Contains(key);
         }

@@ -6,29 +6,15 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int nextId;
-
         public virtual string name { get; set; }
 
         internal bool destroyed;
-        int instanceId = ++nextId;
 
         internal Object CopyShallow()
         {
             Object copy = (Object)MemberwiseClone();
-            copy.instanceId = ++nextId;
             copy.destroyed = false;
             return copy;
-        }
-
-        internal void NewInstanceId()
-        {
-            instanceId = ++nextId;
-        }
-
-        public int GetInstanceID()
-        {
-            return instanceId;
         }
 
         public override string ToString()

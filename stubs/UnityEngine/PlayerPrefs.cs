@@ -113,25 +113,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Write();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Write();
-        }
-
         public static void Save()
         {
             Write();
