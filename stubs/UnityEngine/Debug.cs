@@ -1,4 +1,4 @@
-// Stands in for Unity's Debug: Log to stdout, warnings and errors to stderr.
+// Stands in for Unity's Debug: Log prints to stdout.
 using System;
 
 namespace UnityEngine

@@ -3,7 +3,6 @@
 // a ScriptableObject asset is Resources/name.json, its keys filling the public and [SerializeField]
 // fields of a new instance (JSON being the plain form of a Unity .asset file).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -115,9 +114,7 @@ namespace UnityEngine
             if (type == typeof(string)) return json.GetString();
             if (type == typeof(bool)) return json.ValueKind == JsonValueKind.Number ? json.GetInt32() != 0 : json.GetBoolean();
             if (type == typeof(int)) return json.GetInt32();
-            if (type == typeof(long)) return json.GetInt64();
             if (type == typeof(float)) return json.GetSingle();
-            if (type == typeof(double)) return json.GetDouble();
             if (type.IsEnum)
             {
                 return json.ValueKind == JsonValueKind.String
@@ -135,41 +132,19 @@ namespace UnityEngine
                 }
                 return array;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            // A ScriptableObject is written in place as an object of its fields; other references stay unset.
+            if (!typeof(ScriptableObject).IsAssignableFrom(type))
             {
-                Type element = type.GetGenericArguments()[0];
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (JsonElement item in json.EnumerateArray())
-                {
-                    list.Add(ReadValue(item, element));
-                }
-                return list;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                // A name refers to another asset (registered, or its own file under Resources/).
-                if (json.ValueKind == JsonValueKind.String)
-                {
-                    return Load(json.GetString(), type);
-                }
-                // An object is an asset written in place.
-                if (typeof(ScriptableObject).IsAssignableFrom(type))
-                {
-                    ScriptableObject instance = ScriptableObject.CreateInstance(type);
-                    Fill(instance, json);
-                    JsonElement name;
-                    if (json.TryGetProperty("name", out name) && name.ValueKind == JsonValueKind.String)
-                    {
-                        instance.name = name.GetString();
-                    }
-                    return instance;
-                }
                 return null;
             }
-            // Plain serializable structs and classes (Vector3, Color, ...) are JSON objects of their fields.
-            object plain = Activator.CreateInstance(type, true);
-            Fill(plain, json);
-            return plain;
+            ScriptableObject instance = ScriptableObject.CreateInstance(type);
+            Fill(instance, json);
+            JsonElement name;
+            if (json.TryGetProperty("name", out name) && name.ValueKind == JsonValueKind.String)
+            {
+                instance.name = name.GetString();
+            }
+            return instance;
         }
     }
 }
