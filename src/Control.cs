@@ -45,6 +45,11 @@ public class Control : MonoBehaviour
             Legal.RefreshConsent(() => { if (!Legal.hideConsent) BelnorenBeacon.instance.ShowConsent(); }, gameObject);
         }
         ui.DoStart();
+        // The saved sign-in choice signs in again.
+        if (Options.connect.content)
+        {
+            GCenter.Toggle();
+        }
         NewGame();
     }
 
@@ -55,6 +60,11 @@ public class Control : MonoBehaviour
         fail = false;
         timeRunning = false;
         gameStarted = false;
+        // After a trial round, every new game plays the character chosen before it.
+        if (Tiraja_Try.finished && Purchases.unlocked.prefs[characterIndex.content].content < 0)
+        {
+            characterIndex.SetValue(Tiraja_Try.prevChar.content);
+        }
         Interface.instance.ResetGameflags();
     }
 
@@ -79,8 +89,9 @@ public class Control : MonoBehaviour
 
     void Update()
     {
-        // Escape closes the pause screen; on the bare game screen it asks whether to leave.
-        if (Input.GetKeyDown(KeyCode.Escape) && !blocked && Interface.instance.BackButton())
+        // Escape first closes a chest popup or goes back from the shop; then, on the bare game
+        // screen, it closes the pause screen or asks whether to leave.
+        if (Input.GetKeyDown(KeyCode.Escape) && Interface.instance.BackButton() && !blocked)
         {
             if (Interface.instance.pauseScreen.activeSelf)
             {
@@ -112,7 +123,7 @@ public class Control : MonoBehaviour
         {
             bestScore.SetValue(currentScore);
         }
-        // A round played with a locked character was a trial; the next game reverts it.
+        // A round played with a locked character was a trial; every next game reverts it.
         if (Purchases.unlocked.prefs[characterIndex.content].content < 0)
         {
             Tiraja_Try.finished = true;

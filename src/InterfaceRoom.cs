@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The room's buttons: chests (with the count), shop and back to the game.
+/// The room's buttons: chests (with the count), shop, pet store and back to the game.
 /// </summary>
 public class InterfaceRoom : MonoBehaviour
 {
@@ -28,6 +28,12 @@ public class InterfaceRoom : MonoBehaviour
     public void ShopButton()
     {
         Interface.instance.ShopFromRoom();
+    }
+
+    public void StoreButton()
+    {
+        MelvovexAudio.WEvent("button_positive");
+        Interface.instance.overveil.Show(Interface.VeilInterfaces.Room, Interface.VeilInterfaces.Miimos);
     }
 
     public void BackButton()

@@ -9,8 +9,7 @@ public class InterfaceShop : MonoBehaviour
 
     public enum EntryPoint { Happygotchi, Chest, Miimo, Game }
 
-    // Kept after the shop closes, so a chest opened from the shop can bring it back; a shop opened
-    // from the chest screen goes back to that screen and leaves it as it was.
+    // Kept after the shop closes, so a chest opened from the shop can bring it back.
     public static EntryPoint lastEntry;
     private EntryPoint entry;
 
@@ -35,10 +34,7 @@ public class InterfaceShop : MonoBehaviour
     public void EnteredFrom(EntryPoint _entry)
     {
         entry = _entry;
-        if (_entry != EntryPoint.Chest)
-        {
-            lastEntry = _entry;
-        }
+        lastEntry = _entry;
     }
 
     /// <summary>

@@ -10,14 +10,22 @@ public class OpenChest : MonoBehaviour
 {
     public static OpenChest instance;
 
-    // 0 and 2 the game, 1 the room, 3 the shop, 4 the pet store.
+    // 0 and 2 the game, 1 the room, 3 the shop, 4 the pet store; each screen keeps its own in from.
     public static int chestOpenedFrom;
+    private int from;
+    // Opened from the shop: where that shop was entered from, and the chest screen under it when
+    // it was entered from one.
+    private InterfaceShop.EntryPoint shopEntry;
+    private OpenChest below;
 
     public Canvas canvas;
     public Text itemName;
 
     void Awake()
     {
+        from = chestOpenedFrom;
+        shopEntry = InterfaceShop.lastEntry;
+        below = instance;
         instance = this;
         canvas.worldCamera = Camera.main;
         Open();
@@ -80,7 +88,7 @@ public class OpenChest : MonoBehaviour
     public void Close()
     {
         MelvovexAudio.WEvent("button_positive");
-        switch (chestOpenedFrom)
+        switch (from)
         {
             case 1:
                 Interface.instance.ShowRoom();
@@ -88,8 +96,18 @@ public class OpenChest : MonoBehaviour
                 break;
             case 3:
                 // The shop was closed to open the chest; it comes back as it was entered.
+                if (shopEntry == InterfaceShop.EntryPoint.Chest)
+                {
+                    // Entered from the chest screen below: this screen takes its place under the shop.
+                    from = below.from;
+                    shopEntry = below.shopEntry;
+                    Destroy(below.gameObject);
+                    below = below.below;
+                    Interface.instance.ShopFromChest();
+                    break;
+                }
                 Interface.instance.LeaveChest();
-                switch (InterfaceShop.lastEntry)
+                switch (shopEntry)
                 {
                     case InterfaceShop.EntryPoint.Happygotchi:
                         Interface.instance.ShopFromRoom();

@@ -8,8 +8,13 @@ public class Tiraja_Try : Tiraja
 
 	// The character to come back to after the trial round.
 	public static PrefInt prevChar = new PrefInt("try_prevChar", Pref.MergeType.Local, 0);
-	// Set when the trial round has ended; Interface.PrepareNewGame then reverts the character.
-	public static bool finished;
+	// Set when the trial round has ended, and kept in the save; Control.NewGame then reverts the character.
+	static PrefBool trialEnded = new PrefBool("try_finished", Pref.MergeType.Local, false);
+	public static bool finished
+	{
+		get { return trialEnded.content; }
+		set { trialEnded.SetValue(value); }
+	}
 
 	/// <summary>
 	/// Starts a trial round with the locked character _index.

@@ -41,7 +41,6 @@ public abstract class GameTest : IDisposable
         Interface.chestFlag = false;
         Rate.lastRate = false;
         Rate.lastButtonRate = 0f;
-        Tiraja_Try.finished = false;
         Tiraja_Dreamland.lastCoins = -1;
         Purchases.noads = false;
         Purchases.noadsDebug = 0;

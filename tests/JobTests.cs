@@ -115,6 +115,14 @@ public class JobTests : GameTest
         Run("tap Consent.Less16", "key Escape");
         Assert.True(Find<Options>() == null);
         Assert.False(Control.instance.blocked || UI.sureExit.activeSelf);
+
+        // A relaunch (a new process: signed out) signs in again as saved.
+        GCenter.logged = false;
+        GCenter.id = string.Empty;
+        int from = Out.Length;
+        Boot();
+        Run("tap Interface.Pause", "tap Options.Ranking");
+        Assert.Contains("[gcenter] leaderboard 0" + System.Environment.NewLine, Out.Substring(from));
     }
 
     [Fact]
@@ -268,6 +276,18 @@ public class JobTests : GameTest
         NextGame();
         Assert.Equal(0, Control.characterIndex.content);
 
+        // The store's way back to a new game, and a relaunch, also give the pet back.
+        PlayRound(1);
+        Run("tap TryButton.DoClick", "frames 20");
+        PlayRound(1);
+        Run("tap Interface.GoStore", "frames 20", "tap Store.Back", "frames 20");
+        Assert.Equal(0, Control.characterIndex.content);
+        PlayRound(1);
+        Run("tap TryButton.DoClick", "frames 20");
+        PlayRound(1);
+        Boot();
+        Assert.Equal(0, Control.characterIndex.content);
+
         Own(4);
         PlayRound(1);
         Assert.True(Find<Tiraja_Store>().isButton);
@@ -362,6 +382,14 @@ public class JobTests : GameTest
         Run("tap Interface.GoStore", "frames 20", "tap Store.Room", "frames 20");
         Assert.False(UI.onStore);
         Assert.NotNull(InterfaceRoom.instance);
+
+        // From the room to the store and back to the room, then to the game.
+        Run("tap InterfaceRoom.StoreButton", "frames 20");
+        Assert.True(UI.onStore && UI.currentRoom == null);
+        Run("tap Store.Back", "frames 20");
+        Assert.True(!UI.onStore && UI.currentRoom.activeSelf);
+        Run("tap InterfaceRoom.BackButton", "frames 2", "tap Interface.DoAction true");
+        Assert.Equal(1, Control.instance.currentScore);
     }
 
     [Fact]

@@ -94,6 +94,47 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void EachChestScreenGoesBackWhereItWasOpenedWhateverCameBetween()
+    {
+        Returning();
+        PlayerPrefs.SetInt("coins", 200);
+        Boot();
+        // A chest bought in the shop opened from the chest screen, its popup closed.
+        Run("tap Interface.ChestsPopup 0", "tap ChestPopup.TapChest", "tap OpenChest.ShopButton", "tap InterfaceShopStars.SwitchToChests",
+            "tap InterfaceShopChests.BuyChest", "frames 1", "tap ChestPopup.Close", "tap InterfaceShopChests.Back",
+            "tap InterfaceShopStars.Back", "tap OpenChest.Close", "tap Interface.DoAction true");
+        Assert.Equal(1, Control.instance.currentScore);
+
+        // That chest opened above the first: back to the shop, to the chest screen, to the game; none left.
+        PlayRound(1);
+        NextGame();
+        Run("tap Interface.ChestsPopup 0", "tap ChestPopup.TapChest", "tap OpenChest.ShopButton", "tap InterfaceShopStars.SwitchToChests",
+            "tap InterfaceShopChests.BuyChest", "frames 1");
+        OpenChest first = OpenChest.instance;
+        Run("tap ChestPopup.TapChest", "tap OpenChest.Close");
+        Assert.NotNull(InterfaceShop.instance);
+        Run("tap InterfaceShopStars.Back", "tap OpenChest.Close", "frames 1", "tap Interface.DoAction true");
+        Assert.True(first == null && OpenChest.instance == null && InterfaceShop.instance == null);
+        Assert.Equal(1, Control.instance.currentScore);
+    }
+
+    [Fact]
+    public void TheBackKeyLeavesTheShopAndClosesAChestPopupOverTheRoom()
+    {
+        Returning();
+        Boot();
+        Run("tap Interface.ShopFromGame", "key Escape", "frames 1");
+        Assert.True(InterfaceShop.instance == null);
+        Assert.False(Control.instance.blocked || UI.sureExit.activeSelf);
+
+        Run("tap Interface.EnterHappygotchi", "frames 20", "tap InterfaceRoom.ChestButton", "key Escape", "frames 1");
+        Assert.True(Find<ChestPopup>() == null && UI.currentRoom.activeSelf);
+        Run("tap InterfaceRoom.ShopButton", "key Escape", "frames 1");
+        Assert.True(InterfaceShop.instance == null && UI.currentRoom.activeSelf);
+        Assert.False(UI.sureExit.activeSelf);
+    }
+
+    [Fact]
     public void ChangeLanguageWrapsBothWays()
     {
         Returning();
