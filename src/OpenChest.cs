@@ -10,7 +10,7 @@ public class OpenChest : MonoBehaviour
 {
     public static OpenChest instance;
 
-    // 0 and 2 the game, 1 the room, 3 the shop, 4 the pet store; each screen keeps its own in from.
+    // 0 and 2 the game, 1 the room, 3 the shop, 4 the pet store; read by each chest screen into from.
     public static int chestOpenedFrom;
     private int from;
     // Opened from the shop: where that shop was entered from, and the chest screen under it when
