@@ -1842,6 +1842,7 @@ public class Interface : MonoBehaviour
     {
         MelvovexAudio.WEvent("button_positive");
         Destroy(chestPopupGO);
+        OpenChest.chestOpenedFrom = 0;
     }
     public void CloseGiftChestPopup()
     {

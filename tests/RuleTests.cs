@@ -116,6 +116,15 @@ public class RuleTests : GameTest
         Run("tap InterfaceShopStars.Back", "tap OpenChest.Close", "frames 1", "tap Interface.DoAction true");
         Assert.True(first == null && OpenChest.instance == null && InterfaceShop.instance == null);
         Assert.Equal(1, Control.instance.currentScore);
+
+        // A popup closed unopened in the room leaves no origin behind for the end-of-round chest.
+        PlayRound(1);
+        NextGame();
+        Run("tap Interface.EnterHappygotchi", "frames 20", "tap InterfaceRoom.ChestButton", "key Escape", "frames 2",
+            "tap InterfaceRoom.BackButton", "frames 2");
+        PlayRound(1);
+        Run("tap Interface.OpenChestFromEndGame", "tap OpenChest.Close", "frames 1");
+        Assert.True(UI.endGameButtons.activeSelf);
     }
 
     [Fact]
