@@ -7,7 +7,7 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "Category", menuName = "Category")]
 public class Category : ScriptableObject
 {
-	[SerializeReference]
+	[SerializeField]
 	public Sprite avatar;
 	public HappygotchiMeta meta;
 	public Category[] categories;

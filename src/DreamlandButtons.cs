@@ -51,10 +51,9 @@ public class DreamlandButtons : MonoBehaviour
             backButton.SetActive(play_icon);
         }
 
-        // Control.instance.coins and Unlock.instance.sequence are read before the Unlock.instance
-        // null test, so this line needs an instance present.
-        bool share_ = (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
-            && Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.sequence.newpet && Unlock.instance.collected;
+        // Unlock.instance is tested first, so no Unlock is read once it is gone.
+        bool share_ = Unlock.instance != null && (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
+            && Unlock.instance.readyForNew && Unlock.instance.sequence.newpet && Unlock.instance.collected;
 
         if (share.activeSelf != share_)
         {

@@ -110,7 +110,7 @@ public class HappygotchiMeta : ScriptableObject
     /// Default of -1 places unset items below any item given a priority of 0 or more.
     /// </summary>
     public float orderPriority = -1.0f;
-    [SerializeReference]
+    [SerializeField]
     public Sprite thumbnail;
     public Material specialMaterial;
     /// <summary>
@@ -151,7 +151,7 @@ public class HappygotchiMeta : ScriptableObject
 	/// Sort key for the catalog, higher values meaning higher priority; a meta without a pref
 	/// returns 0 regardless of priority or flags.
 	/// </summary>
-	public float GetOrder()
+	public double GetOrder()
 	{
 		if (pref == null)
 		{
@@ -159,7 +159,7 @@ public class HappygotchiMeta : ScriptableObject
 		}
 		// Theme offsets stay within -0.51..0, so they only break ties between equal orderPriority
 		// values without crossing whole-number priority steps.
-		float order = orderPriority + GetThemeSpecificOrder();
+		double order = orderPriority + GetThemeSpecificOrder();
 		// Owned items (pref.content 0 or more) get +1,000,000 and new items +2,000,000, so new
 		// outranks owned, which outranks everything else. A new owned item with priority 3 and
 		// theme Candy scores 3000002.7.

@@ -46,7 +46,7 @@ public class InterfaceItem : MonoBehaviour
                 currentMeta = null;
                 m_current = value;
             }
-            else if(value != m_current || currentMeta != GotchiStats.allMetas[value])
+            else if(value != m_current || currentMeta != room.currentMetas[value])
             {
                 currentMeta = room.currentMetas[value];
                 m_current = value;
