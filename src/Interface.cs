@@ -476,7 +476,7 @@ public class Interface : MonoBehaviour
         }
         // On notched screens the daily banner sits one tenth of its height lower; hidden, it sits
         // two heights above.
-        dailyNotchOffset = CameraController.IsNotch() ? dailyTransform.sizeDelta.y * 0.1f : 0f;
+        dailyNotchOffset = CameraController.IsNotch() ? dailyTransform.sizeDelta.y * -0.1f : 0f;
         dailyTransform.anchoredPosition = new Vector2(0f, (_mode) ? dailyNotchOffset : 2f * dailyTransform.sizeDelta.y);
         // The pause button's base height depends on whether the banner is showing.
         pauseAnimCoins = (_mode) ? -180f : -119.5f;
@@ -1134,11 +1134,10 @@ public class Interface : MonoBehaviour
                         Publi.ShowInterstitial();
                     }
                 }
-                // Alpha ramps from 0 at 0.25 s to full at 0.5 s, so by the time this branch runs
-                // (after 0.5 s) the clamp already yields 1; for example at 0.6 s, (0.6-0.25)/0.25
-                // = 1.4, clamped to 1, giving alpha 0.4.
+                // Alpha ramps from 0 at 0.5 s to full at 0.75 s; for example at 0.6 s,
+                // (0.6-0.5)/0.25 = 0.4 of the veil's alpha.
                 gameVeil.color = new Color(gameVeilColor.r, gameVeilColor.g,
-                    gameVeilColor.b, gameVeilColor.a * Mathf.Clamp01((gameEndTime - veilDuration) / veilDuration));
+                    gameVeilColor.b, gameVeilColor.a * Mathf.Clamp01((gameEndTime - 0.5f) / veilDuration));
             }
             if (gameEndTime >= 0.75f && lastTime < 0.75f)
             {

@@ -224,6 +224,7 @@ namespace Belnoren
                     read = true;
                     consentText.SetValue(www.text);
                 }
+                www.Dispose();
             }
             // Cleared before the callback so the callback may start another refresh.
             UnityEngine.Object.Destroy(go.gameObject);
@@ -252,42 +253,32 @@ namespace Belnoren
             url += LegalStateToString(_state);
             WWW www = new WWW(url);
             float timer = 0;
-            bool failed = false;
             while (!www.isDone)
             {
                 if (timer > timeOut)
                 {
-                    failed = true;
                     break;
                 }
                 timer += Time.deltaTime;
                 yield return null;
             }
-            if (failed)
-            {
-                www.Dispose();
-            }
+            www.Dispose();
             // A second request always follows, timed out or not, so the total counts every first
             // choice.
             url = stats_base;
             url += "total";
             www = new WWW(url);
             timer = 0;
-            failed = false;
             while (!www.isDone)
             {
                 if (timer > timeOut)
                 {
-                    failed = true;
                     break;
                 }
                 timer += Time.deltaTime;
                 yield return null;
             }
-            if (failed)
-            {
-                www.Dispose();
-            }
+            www.Dispose();
             go2_sem--;
             if (go2 != null && go2_sem <= 0)
             {
@@ -303,21 +294,16 @@ namespace Belnoren
             url += "_" + LegalStateToString(_state2);
             WWW www = new WWW(url);
             float timer = 0;
-            bool failed = false;
             while (!www.isDone)
             {
                 if (timer > timeOut)
                 {
-                    failed = true;
                     break;
                 }
                 timer += Time.deltaTime;
                 yield return null;
             }
-            if (failed)
-            {
-                www.Dispose();
-            }
+            www.Dispose();
             go2_sem--;
             if (go2 != null && go2_sem <= 0)
             {

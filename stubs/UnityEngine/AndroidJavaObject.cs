@@ -1,8 +1,10 @@
 // Stands in for Unity's AndroidJavaObject: a handle to a Java object on the device. Here it is a
 // named placeholder; the only object handed out is the activity and its content resolver.
+using System;
+
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string javaName;
 
@@ -19,6 +21,11 @@ namespace UnityEngine
                 return (ReturnType)(object)new AndroidJavaObject("android.content.ContentResolver");
             }
             return default(ReturnType);
+        }
+
+        // Releases the handle; a placeholder holds nothing.
+        public void Dispose()
+        {
         }
     }
 }
