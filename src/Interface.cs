@@ -210,10 +210,10 @@ public class Interface : MonoBehaviour
                 marketButton.SetActive(false);
             }
         }
-        int chestExceptMeat = GotchiStats.ChestsLeft();
-        if (chestExceptMeat > 0)
+        int chestsLeft = GotchiStats.ChestsLeft();
+        if (chestsLeft > 0)
         {
-            ChestMenuNumber.text = chestExceptMeat.ToString();
+            ChestMenuNumber.text = chestsLeft.ToString();
             SoftAppear2(true, ChestAppear, false, false);
         }
         else {
@@ -879,19 +879,19 @@ public class Interface : MonoBehaviour
         }
         bool rateVibr = (rateActive);
 
-        int chestExceptMeat = GotchiStats.ChestsLeft();
-        endGameChestsNumber.text = chestExceptMeat.ToString();
+        int chestsLeft = GotchiStats.ChestsLeft();
+        endGameChestsNumber.text = chestsLeft.ToString();
 
         // Share is suggested only for scores of at least 50 that reach 85% of the best; with a
         // best of 200 that needs 170 or more. A best of zero gives a division by zero in floats,
         // not an exception.
-        bool shareVibr = (Control.instance.currentScore >= 50 && (float)Control.instance.currentScore / (float)Control.instance.bestScore.content >= 0.85f);
+        bool shareVibr = (Control.instance.currentScore >= 50 && (float)Control.instance.currentScore / Control.instance.bestScore.content >= 0.85f);
 
         // Exactly one of rate, share or ranking is shown, with rate taking precedence over share.
         endGameRate.SetActive(rateVibr);
         endGameShare.SetActive(!rateVibr && shareVibr);
         endGameRanking.SetActive(!rateVibr && !shareVibr);
-        endGameChests.SetActive(!Rate.ForcedRate() && chestExceptMeat > 0);
+        endGameChests.SetActive(!Rate.ForcedRate() && chestsLeft > 0);
         Transform trueVibr = endGameButtons.transform.GetChild(0);
         // Any of the first three tirajas acting as a button cancels the default pulse target.
         if ((
@@ -915,15 +915,15 @@ public class Interface : MonoBehaviour
         }
         // Priority after rate and share: the IAP tiraja (index 5) overrides, then the store tiraja
         // (index 4), and an active try tiraja (index 3) finally clears any pulse.
-        Tiraja_IAP t4 = tirajas.tirajas[5] as Tiraja_IAP;
-        if (t4.transform.parent.gameObject.activeSelf)
+        Tiraja_IAP tIAP = tirajas.tirajas[5] as Tiraja_IAP;
+        if (tIAP.transform.parent.gameObject.activeSelf)
         {
-            trueVibr = (t4.bought) ? t4.playButton.transform : t4.buyButton.transform;
+            trueVibr = (tIAP.bought) ? tIAP.playButton.transform : tIAP.buyButton.transform;
         }
-        Tiraja_Store t5 = tirajas.tirajas[4] as Tiraja_Store;
-        if (t5.isActiveAndEnabled)
+        Tiraja_Store tStore = tirajas.tirajas[4] as Tiraja_Store;
+        if (tStore.isActiveAndEnabled)
         {
-            trueVibr = t5.button.transform;
+            trueVibr = tStore.button.transform;
         }
         Tiraja_Try tTry = tirajas.tirajas[3] as Tiraja_Try;
         if (tTry.isActiveAndEnabled)
