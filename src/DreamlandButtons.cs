@@ -20,13 +20,13 @@ public class DreamlandButtons : MonoBehaviour
     private void Update()
     {
         // The pet name labels show only while Unlock holds a shown pet (index 0 or above).
-        bool lib = Unlock.instance != null && Unlock.instance.shownPet >= 0;
-        if (namet.gameObject.activeSelf != lib)
+        bool nameShow = Unlock.instance != null && Unlock.instance.shownPet >= 0;
+        if (namet.gameObject.activeSelf != nameShow)
         {
-            namet.gameObject.SetActive(lib);
-            namet2.gameObject.SetActive(lib);
-            name2.gameObject.SetActive(lib);
-            if (lib)
+            namet.gameObject.SetActive(nameShow);
+            namet2.gameObject.SetActive(nameShow);
+            name2.gameObject.SetActive(nameShow);
+            if (nameShow)
             {
                 namet.text = Localization.GetText(4);
                 namet2.text = Store.GetPetName(Unlock.instance.shownPet);
@@ -34,43 +34,43 @@ public class DreamlandButtons : MonoBehaviour
             }
         }
 
-        bool play_ = Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.collected;
+        bool playShow = Unlock.instance != null && Unlock.instance.readyForNew && Unlock.instance.collected;
         // When the last item of the sequence shows Play, the play label and back button appear;
         // otherwise the continue icon appears.
-        bool play_icon = play_ && Unlock.instance.sequence.last;
+        bool playTextShow = playShow && Unlock.instance.sequence.last;
 
-        if (play.activeSelf != play_)
+        if (play.activeSelf != playShow)
         {
-            play.SetActive(play_);
-            playText.gameObject.SetActive(play_icon);
-            continueIcon.gameObject.SetActive(!play_icon);
+            play.SetActive(playShow);
+            playText.gameObject.SetActive(playTextShow);
+            continueIcon.gameObject.SetActive(!playTextShow);
         }
 
-        if (backButton.activeSelf != play_icon)
+        if (backButton.activeSelf != playTextShow)
         {
-            backButton.SetActive(play_icon);
+            backButton.SetActive(playTextShow);
         }
 
         // Unlock.instance is tested first, so no Unlock is read once it is gone.
-        bool share_ = Unlock.instance != null && (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
+        bool shareShow = Unlock.instance != null && (!shared || Control.instance.coins.content < 100 || !Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
             && Unlock.instance.readyForNew && Unlock.instance.sequence.newpet && Unlock.instance.collected;
 
-        if (share.activeSelf != share_)
+        if (share.activeSelf != shareShow)
         {
-            share.SetActive(share_);
+            share.SetActive(shareShow);
         }
 
         if (Unlock.instance != null && Unlock.instance.sequence.origin.Equals(Unlock.Sequence.Origin.Unlocked))
         {
             // Buy appears only after collecting, with at least 100 coins, and only when Share is
             // hidden, so the two never show together.
-            bool buy_ = play_ && Control.instance.coins.content >= 100 && !share_ && Unlock.instance.collected;
+            bool buyShow = playShow && Control.instance.coins.content >= 100 && !shareShow && Unlock.instance.collected;
 
-            if (buy.activeSelf != buy_)
+            if (buy.activeSelf != buyShow)
             {
-                buy.SetActive(buy_);
+                buy.SetActive(buyShow);
 
-                if (buy_)
+                if (buyShow)
                 {
                     // The shown buy button becomes Interface's vibr target.
                     Interface.instance.vibr = buy.transform;
@@ -82,11 +82,11 @@ public class DreamlandButtons : MonoBehaviour
             buy.SetActive(false);
         }
 
-        bool collect_ = Unlock.instance != null && !Unlock.instance.collected;
+        bool collectShow = Unlock.instance != null && !Unlock.instance.collected;
 
-        if (collect.activeSelf != collect_)
+        if (collect.activeSelf != collectShow)
         {
-            collect.SetActive(collect_);
+            collect.SetActive(collectShow);
         }
 
         if (Input.GetKeyDown(KeyCode.Escape))
