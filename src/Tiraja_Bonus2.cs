@@ -33,9 +33,9 @@ public class Tiraja_Bonus2 : Tiraja
 			faster.SetActive(iap.currentIndex == 74);
 			earned.SetActive(false);
 
-			// Shown only while the linked purchase banner is showing item 74 or 9 and that item's
-			// prize has not been saved as claimed.
-			shown = (iap.currentIndex == 74 && iap.shown && !SaveCentral.GetBool("treasure_prize")) || (iap.currentIndex == 9 && iap.shown && !SaveCentral.GetBool("deer_prize"));
+			// Shown only while the linked purchase banner is showing item 74 or the deer and that
+			// item's prize has not been saved as claimed.
+			shown = (iap.currentIndex == 74 && iap.shown && !SaveCentral.GetBool("treasure_prize")) || (iap.currentIndex == (int)Control.Characters.Deer && iap.shown && !SaveCentral.GetBool("deer_prize"));
 		}
 		return shown;
 	}

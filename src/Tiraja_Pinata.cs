@@ -71,9 +71,9 @@ public class Tiraja_Pinata : Tiraja
 		}
 	}
 
-	public override bool Refresh(bool _frist, bool _priority = false)
+	public override bool Refresh(bool _first, bool _priority = false)
 	{
-		if (_frist && justPickedQuest)
+		if (_first && justPickedQuest)
 		{
 			justPickedQuest = false;
 		}
@@ -83,14 +83,13 @@ public class Tiraja_Pinata : Tiraja
 			return false;
 		}
 
-		bool s = false;
 		int dif = GiftSystem.DifSeconds();
 		bool showDaily = (QuestControl.QuestEnabled() && ((QuestControl.recover.content && !QuestControl.collected.content) || (newQuest) || justPickedQuest));
 		bool showGift = true;
 
 		// Random choice happens only on the first refresh or while a piñata shows; otherwise the
 		// current Daily or Gift mode is kept.
-		if (_frist || mode == PinataMode.Pinata)
+		if (_first || mode == PinataMode.Pinata)
 		{
 			// With more than 120 seconds left on the gift, it appears only every 4 to 6 refreshes,
 			// and then may give way to an ongoing quest half the time.
@@ -122,7 +121,7 @@ public class Tiraja_Pinata : Tiraja
 		}
 
 		// A new quest available takes over from a gift already on screen.
-		if( !_frist && newQuest  && mode== PinataMode.Gift ){
+		if( !_first && newQuest  && mode== PinataMode.Gift ){
 			showDaily = true;
 			showGift = false;
 		}
@@ -149,7 +148,7 @@ public class Tiraja_Pinata : Tiraja
 		}
 		// Once shown, the banner falls back to the gift instead of disappearing on a later
 		// refresh.
-		if(mode == PinataMode.None && !_frist && shown)
+		if(mode == PinataMode.None && !_first && shown)
 		{
 			mode = PinataMode.Gift;
 		}
@@ -160,7 +159,7 @@ public class Tiraja_Pinata : Tiraja
 		if (mode == PinataMode.Pinata)
 		{
 			isButton = true;
-			s = true;
+			shown = true;
 		}
 		else if (mode == PinataMode.Daily)
 		{
@@ -169,7 +168,7 @@ public class Tiraja_Pinata : Tiraja
 				// Starts a quest before the daily labels read its text.
 				QuestControl.NewQuest();
 			}
-			s = true;
+			shown = true;
 			SetupDaily();
 		}
 		else if (mode == PinataMode.Gift)
@@ -177,17 +176,16 @@ public class Tiraja_Pinata : Tiraja
 			// The gift banner is clickable only once a reward is ready; otherwise the countdown is
 			// shown.
 			isButton = GiftSystem.hasReward;
-			s = true;
+			shown = true;
 			giftReward.transform.parent.gameObject.SetActive(GiftSystem.hasReward);
 			giftTime.transform.parent.gameObject.SetActive(!GiftSystem.hasReward);
 			giftTime.text = GiftSystem.TimeLeftText();
 		}
 		else
 		{
-			s = false;
+			shown = false;
 		}
-		shown = s;
-		return s;
+		return shown;
 	}
 
 	private void SetupDaily()
