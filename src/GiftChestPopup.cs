@@ -28,10 +28,6 @@ public class GiftChestPopup : MonoBehaviour
 
     private HappygotchiMeta.Theme theme;
 
-    public GiftChestPopup()
-    {
-    }
-
     public void DoStart()
     {
         canvas.worldCamera = Camera.main;
@@ -45,64 +41,64 @@ public class GiftChestPopup : MonoBehaviour
     public void loadTheme(HappygotchiMeta.Theme _theme)
     {
         theme = _theme;
-        int updatedTheme = 0;
+        int themeIndex = 0;
         switch(theme)
         {
             case HappygotchiMeta.Theme.Christmas:
-                updatedTheme = 0;
+                themeIndex = 0;
                 break;
             case HappygotchiMeta.Theme.Valentines:
-                updatedTheme = 2;
+                themeIndex = 2;
                 break;
             case HappygotchiMeta.Theme.Party:
-                updatedTheme = 1;
+                themeIndex = 1;
                 break;
             case HappygotchiMeta.Theme.SPatrick:
-                updatedTheme = 3;
+                themeIndex = 3;
                 break;
             case HappygotchiMeta.Theme.Easter:
-                updatedTheme = 4;
+                themeIndex = 4;
                 break;
             case HappygotchiMeta.Theme.Mexico:
-                updatedTheme = 5;
+                themeIndex = 5;
                 break;
             case HappygotchiMeta.Theme.Pool:
-                updatedTheme = 6;
+                themeIndex = 6;
                 break;
             case HappygotchiMeta.Theme.Beach:
-                updatedTheme = 7;
+                themeIndex = 7;
                 break;
             case HappygotchiMeta.Theme.IceCream:
-                updatedTheme = 8;
+                themeIndex = 8;
                 break;
             case HappygotchiMeta.Theme.School:
-                updatedTheme = 9;
+                themeIndex = 9;
                 break;
             case HappygotchiMeta.Theme.Halloween:
-                updatedTheme = 10;
+                themeIndex = 10;
                 break;
             case HappygotchiMeta.Theme.DayOfTheDead:
-                updatedTheme = 11;
+                themeIndex = 11;
                 break;
         }
-        chestBase.sprite = chestBases[updatedTheme];
-        chestTop.sprite = chestTopsClosed[updatedTheme];
-        chestFace.color = faceColors[updatedTheme];
+        chestBase.sprite = chestBases[themeIndex];
+        chestTop.sprite = chestTopsClosed[themeIndex];
+        chestFace.color = faceColors[themeIndex];
         // Index 5 is Mexico, the only theme that swaps in its own face sprite.
-        if(updatedTheme == 5)
+        if(themeIndex == 5)
         {
             chestFace.sprite = mexicanFace;
         }
-        title.color = titleColors[updatedTheme];
-        topText.color = textColors[updatedTheme];
-        bottomText.color = textColorsBottom[updatedTheme];
-        seasonText.color = seasonTextColors[updatedTheme];
-        background.color = backGroundColors[updatedTheme];
-        buttonImage.sprite = buttonSprites[updatedTheme];
+        title.color = titleColors[themeIndex];
+        topText.color = textColors[themeIndex];
+        bottomText.color = textColorsBottom[themeIndex];
+        seasonText.color = seasonTextColors[themeIndex];
+        background.color = backGroundColors[themeIndex];
+        buttonImage.sprite = buttonSprites[themeIndex];
 
-        title.text = Localization.GetText("gift_title", updatedTheme);
-        topText.text = Localization.GetText("gift_top", updatedTheme);
-        bottomText.text = Localization.GetText("gift_bottom", updatedTheme);
+        title.text = Localization.GetText("gift_title", themeIndex);
+        topText.text = Localization.GetText("gift_top", themeIndex);
+        bottomText.text = Localization.GetText("gift_bottom", themeIndex);
 
         string firstResetDay = string.Empty;
         string firstNewDay = string.Empty;
@@ -132,7 +128,7 @@ public class GiftChestPopup : MonoBehaviour
 
         // The season template is shared by all themes (index 0); only the month name in {2}
         // follows the theme.
-        seasonText.text = Localization.GetText("gift_season", 0).Replace("{0}", firstNewDay).Replace("{1}", firstResetDay).Replace("{2}", Localization.GetText("gift_month", updatedTheme));
+        seasonText.text = Localization.GetText("gift_season", 0).Replace("{0}", firstNewDay).Replace("{1}", firstResetDay).Replace("{2}", Localization.GetText("gift_month", themeIndex));
     }
 
     public void Close()

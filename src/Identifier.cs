@@ -14,9 +14,7 @@ public static class Identifier {
 
 			// Settings.Secure needs the current activity's content resolver, so this only works on
 			// an Android device.
-			string android_id = secureClass.CallStatic<string>("getString", contentResolver, "android_id");
-
-			return android_id;
+			return secureClass.CallStatic<string>("getString", contentResolver, "android_id");
 		}
 	}
 }

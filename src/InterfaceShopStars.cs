@@ -66,17 +66,17 @@ public class InterfaceShopStars : MonoBehaviour {
     }
 
     public void UpdateStars(){
-        bool aux=false;
+        bool wasBelowHundred=false;
 
         if(lastStars<100){
-            aux=true;
+            wasBelowHundred=true;
         }
 
         lastStars = Control.instance.coins.content;
 
         textos[9].GetComponent<Text>().text = Control.instance.coins.content.ToString();
 
-        if (lastStars >= 100 && aux){
+        if (lastStars >= 100 && wasBelowHundred){
             MelvovexAudio.WEvent("buy_available", 0f, 1f, 1f);
         }
     }

@@ -12,11 +12,6 @@ public class OnlineConfig
 	public Dictionary<string, string> values;
 	public float time;
 
-	public OnlineConfig ()
-	{
-
-	}
-
 	public string GetString (string _id, string _default)
 	{
 		if (!values.ContainsKey (_id)) {
@@ -33,8 +28,7 @@ public class OnlineConfig
 		try {
 			// Text that is not a whole number or is out of int range throws here and yields the
 			// default.
-			int xx = int.Parse (values [_id]);
-			return xx;
+			return int.Parse (values [_id]);
 		} catch {
 			return _default;
 		}
