@@ -3,13 +3,13 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md (jobs 6, 14 and 15 need the stats host: ServerTests),
-/// driven as the example host drives the game. The room's shop is in job 16 with the other shops.
+/// One test for each thing the game offers (those that need the stats host are in ServerTests),
+/// driven as the example host drives the game. The room's shop is tested with the other shops.
 /// </summary>
 public class JobTests : GameTest
 {
     [Fact]
-    public void Job01_BootShowsTheMenuAndTheTutorialEndsAfterTheFirstRound()
+    public void BootShowsTheMenuAndTheTutorialEndsAfterTheFirstRound()
     {
         PlayerPrefs.SetInt("bestScore", 42);
         PlayerPrefs.SetInt("coins", 7);
@@ -27,7 +27,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_ARoundScoresBeatsAndEnds()
+    public void ARoundScoresBeatsAndEnds()
     {
         Returning();
         Boot();
@@ -50,7 +50,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_NextGameShowsPendingUnlocksFirstThenANewGame()
+    public void NextGameShowsPendingUnlocksFirstThenANewGame()
     {
         Returning();
         Boot();
@@ -70,7 +70,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_PauseShowsOptionsOutsideARoundAndThePauseScreenInOne()
+    public void PauseShowsOptionsOutsideARoundAndThePauseScreenInOne()
     {
         Returning();
         Boot();
@@ -88,7 +88,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_OptionsButtonsAndTheirSavedChoices()
+    public void OptionsButtonsAndTheirSavedChoices()
     {
         Returning();
         Boot();
@@ -126,7 +126,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_CreditsBubblesLinksAndTheDraggedRoom()
+    public void CreditsBubblesLinksAndTheDraggedRoom()
     {
         Returning();
         Boot();
@@ -158,7 +158,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_RateFromGameOverFromOptionsAndForcedBeforeTheNextGame()
+    public void RateFromGameOverFromOptionsAndForcedBeforeTheNextGame()
     {
         Returning();
         Boot();
@@ -185,7 +185,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_ShareAtGameEndAndFromTheUnlockScreen()
+    public void ShareAtGameEndAndFromTheUnlockScreen()
     {
         Returning();
         Boot();
@@ -200,7 +200,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_DreamlandGivesAPetForAHundredCoins()
+    public void DreamlandGivesAPetForAHundredCoins()
     {
         Returning();
         PlayerPrefs.SetInt("coins", 200);
@@ -228,7 +228,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_PinataBreaksPaysAndLeadsToDreamland()
+    public void PinataBreaksPaysAndLeadsToDreamland()
     {
         Returning();
         PlayerPrefs.SetInt("hasPinata", 1);
@@ -254,7 +254,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_TrialIapAndStoreBanners()
+    public void TrialIapAndStoreBanners()
     {
         Returning();
         Boot();
@@ -294,7 +294,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_ChestPopupCountsOpensAndGoesBackWhereItWasOpened()
+    public void ChestPopupCountsOpensAndGoesBackWhereItWasOpened()
     {
         Returning();
         Boot();
@@ -321,7 +321,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_ShopLabelsUnpaidStarsAndEachWayBack()
+    public void ShopLabelsUnpaidStarsAndEachWayBack()
     {
         Returning();
         PlayerPrefs.SetInt("coins", 150);
@@ -354,7 +354,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_PetStoreFromGameOverToItsShopChestsAndANewGameThenTheRoom()
+    public void PetStoreFromGameOverToItsShopChestsAndANewGameThenTheRoom()
     {
         Returning();
         Own(4);
@@ -393,7 +393,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_RoomChestsAndBackToTheGame()
+    public void RoomChestsAndBackToTheGame()
     {
         Returning();
         Boot();
@@ -413,7 +413,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_EscapeOnTheGameScreenAsksBeforeLeaving()
+    public void EscapeOnTheGameScreenAsksBeforeLeaving()
     {
         Returning();
         Boot();
@@ -428,7 +428,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_TheLoadingSpinnerTurns()
+    public void TheLoadingSpinnerTurns()
     {
         Returning();
         Boot();

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, related cases together (the ones that need the stats host are in
+/// The rules the game's screens rest on, related cases together (the ones that need the stats host are in
 /// ServerTests).
 /// </summary>
 public class RuleTests : GameTest

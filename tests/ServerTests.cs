@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs and rules that go through the stats host: the consent text and counters, the remote config.
+/// What goes through the stats host: the consent text and counters, the remote config.
 /// </summary>
 public class ServerTests : GameTest, IClassFixture<StatsServer>
 {
@@ -42,7 +42,7 @@ public class ServerTests : GameTest, IClassFixture<StatsServer>
     }
 
     [Fact]
-    public void Job06_FirstLaunchConsentFromTheServerText()
+    public void FirstLaunchConsentFromTheServerText()
     {
         server.Use("Title|Age?|Count?$Titulo|Idade?|Contar?", "{}");
         Boot();
@@ -60,7 +60,7 @@ public class ServerTests : GameTest, IClassFixture<StatsServer>
     }
 
     [Fact]
-    public void Job14_SeasonalGiftChestPopupOpensThisMonthsChest()
+    public void SeasonalGiftChestPopupOpensThisMonthsChest()
     {
         server.Use("Title|Age?|Count?", allSeasons);
         Returning();
@@ -81,7 +81,7 @@ public class ServerTests : GameTest, IClassFixture<StatsServer>
     }
 
     [Fact]
-    public void Job15_SailorCatPopupWhileLockedAndEnabled()
+    public void SailorCatPopupWhileLockedAndEnabled()
     {
         server.Use("Title|Age?|Count?", "{\"sailorCatActive\":\"1\"}");
         Returning();
